@@ -1,0 +1,6 @@
+using System;
+ 
+[Serializable]
+class IAPData{
+	public bool UpgradePro;
+}
