@@ -24,6 +24,12 @@ public static class Program
         Player.RegisterScene("practice", Scenes.BuildPractice);
         Player.Boot("start");
         Frames(0.2f);
+        Commands(input, output);
+    }
+
+    // Carries out the commands of a started app, one a line.
+    public static void Commands(TextReader input, TextWriter output)
+    {
         string line;
         while ((line = input.ReadLine()) != null)
         {
@@ -35,7 +41,7 @@ public static class Program
                 if (words[0] == "wait") seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
                 else Execute(words, output);
             }
-            catch (Exception e) when (e is TargetInvocationException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e)
             {
                 Debug.LogException(e.InnerException ?? e);
             }
@@ -87,7 +93,7 @@ public static class Program
         }
         GameObject target = Find(words[0], output);
         if (target == null) return;
-        object[] args = words.Skip(2).ToArray();
+        object[] args = words.Skip(2).ToArray<object>();
         foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
         {
             MethodInfo method = behaviour.GetType().GetMethods().FirstOrDefault(m =>
@@ -128,7 +134,7 @@ public static class Program
         else if (text != null && text != label && text.text != string.Empty) line = text.text;
         else if (image != null && image.sprite != null)
         {
-            float scale = go.transform.localScale.x;
+            double scale = Math.Round(go.transform.localScale.x, 2);
             line = "[image " + image.sprite.name + (scale != 1 ? " x" + scale.ToString(CultureInfo.InvariantCulture) : "") + "]";
         }
         if (line != null) output.WriteLine(go.name + ": " + line.Replace("\n", " / ").TrimEnd());

@@ -101,17 +101,17 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            T[] all = GetComponentsInChildren<T>();
+            T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default;
         }
 
-        // Self first, then the children depth-first; active objects only.
-        public T[] GetComponentsInChildren<T>()
+        // Self first, then the children depth-first; active objects only unless includeInactive.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            foreach (GameObject go in Player.Walk(this, true))
+            foreach (GameObject go in Player.Walk(this, !includeInactive))
                 foreach (Component c in go.components)
                     if (c is T t) found.Add(t);
             return found.ToArray();
@@ -169,8 +169,8 @@ namespace UnityEngine
         internal override bool alive => !gameObject.destroyed;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>(false);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
         internal virtual Component Copy() => (Component)MemberwiseClone();

@@ -292,7 +292,7 @@ public class GameControl : MonoBehaviour
     {
         Debug.Log("Change Page");
         isShowAnswer = false;
-        AnswerButton.GetComponentInChildren<Text>().text = "Show Answeer";
+        AnswerButton.GetComponentInChildren<Text>(true).text = "Show Answeer";
         if (IsBackFromReview == false && HasClickOption == true)
         {
             saveUserAnswer();
@@ -335,9 +335,9 @@ public class GameControl : MonoBehaviour
     public void first()
     {
         isShowAnswer = false;
-        AnswerButton.GetComponentInChildren<Text>().text = "Show Answeer";
+        AnswerButton.GetComponentInChildren<Text>(true).text = "Show Answeer";
         saveUserAnswer();     
-        currentQuestion = 1;
+        pageProcess.value = 1;
         getQuestionData();
         StartCoroutine(checkOption());
         StartCoroutine(ReLayout());
@@ -347,9 +347,9 @@ public class GameControl : MonoBehaviour
     public void last()
     {
         isShowAnswer = false;
-        AnswerButton.GetComponentInChildren<Text>().text = "Show Answeer";
+        AnswerButton.GetComponentInChildren<Text>(true).text = "Show Answeer";
         saveUserAnswer();
-        currentQuestion = QuestionsCount;
+        pageProcess.value = QuestionsCount;
         getQuestionData();
         StartCoroutine(checkOption());
         StartCoroutine(ReLayout());
@@ -874,7 +874,7 @@ public class GameControl : MonoBehaviour
         {
             isShowAnswer = true;
             showAnswer();
-            AnswerButton.GetComponentInChildren<Text>().text = "Hide Answeer";
+            AnswerButton.GetComponentInChildren<Text>(true).text = "Hide Answeer";
         }
     }
 
