@@ -8,8 +8,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of the app, each driving the host as a user would, in a data folder of its own.
-public class JobTests : IDisposable
+// Drives the host as a user would, in a data folder of its own.
+public abstract class AppTest : IDisposable
 {
     protected readonly string data = Directory.CreateTempSubdirectory("app").FullName;
     protected readonly StringWriter log = new StringWriter();
@@ -32,7 +32,11 @@ public class JobTests : IDisposable
     }
 
     public void Dispose() => Directory.Delete(data, true);
+}
 
+// One test a job of the app.
+public class JobTests : AppTest
+{
     static UnityEngine.Color TextColor(string option) => GameObject.Find(option).GetComponentInChildren<Text>().color;
 
     [Fact]
