@@ -92,11 +92,11 @@ public class JobTests : AppTest
     [Fact]
     public void ResumeAtQuestionAnswersAndTimeLeft()
     {
-        Run("StartControl ShowExamUI", "NewExam startNew", "GameControl examStart", "toggle Answer1", "GameControl forward", "wait 100", "GameControl GoToStart");
-        string shown = Run("StartControl ShowExamUI", "Exam-1 startE", "show", "swipe right", "show ContentQuestion");
-        Assert.Contains("Timer: 1:58:19", shown);
-        Assert.Contains("QuestionNo: Q2.", shown);
-        Assert.Contains("Answer1: [x] B. Option B", shown);
+        Run("StartControl ShowPracticeUI", "NewPractice startNew", "toggle Answer1", "GameControl forward", "GameControl GoToStart",
+            "StartControl ShowExamUI", "NewExam startNew", "GameControl examStart", "wait 100", "GameControl GoToStart");
+        string shown = Run("StartControl ShowPracticeUI", "Practice-1 startE", "show QuestionNo", "swipe right", "show Answer1",
+            "GameControl GoToStart", "StartControl ShowExamUI", "Exam-1 startE", "show Timer");
+        Assert.Equal("QuestionNo: Q2.\nAnswer1: [x] B. Option B\nTimer: 1:58:19\n", shown);
     }
 
     [Fact]
