@@ -22,14 +22,13 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o && this == o;
         public override int GetHashCode() => base.GetHashCode();
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = source.Copy();
+            GameObject copy = original.Copy();
             copy.name += "(Clone)";
             Player.roots.Add(copy);
             Player.Activate(copy);
-            return original is GameObject ? copy as T : copy.GetComponent<T>();
+            return copy;
         }
 
         public static void Destroy(Object obj)
@@ -37,9 +36,9 @@ namespace UnityEngine
             if (obj is GameObject go) Player.destroyQueue.Add(go);
         }
 
-        public static void DontDestroyOnLoad(Object target)
+        public static void DontDestroyOnLoad(GameObject target)
         {
-            Transform t = (target as GameObject)?.transform ?? (target as Component).transform;
+            Transform t = target.transform;
             while (t.parent != null) t = t.parent;
             t.gameObject.kept = true;
         }
