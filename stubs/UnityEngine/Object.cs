@@ -72,8 +72,7 @@ namespace UnityEngine
             Player.dirty = true;
             if (value) Player.Activate(this);
             else foreach (GameObject go in Player.Walk(this, false))
-                foreach (Component c in go.components)
-                    if (c is MonoBehaviour b) b.live = false;
+                foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>()) b.live = false;
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -110,9 +109,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            foreach (GameObject go in Player.Walk(this, !includeInactive))
-                foreach (Component c in go.components)
-                    if (c is T t) found.Add(t);
+            foreach (GameObject go in Player.Walk(this, !includeInactive)) found.AddRange(go.GetComponents<T>());
             return found.ToArray();
         }
 

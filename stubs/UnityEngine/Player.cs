@@ -107,8 +107,8 @@ namespace UnityEngine
         {
             if (building || !root.activeInHierarchy) return;
             foreach (GameObject go in Walk(root, true))
-                foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour b && b.enabled && !b.live)
+                foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+                    if (b.enabled && !b.live)
                     {
                         b.live = true;
                         if (!b.awoken)
@@ -170,8 +170,7 @@ namespace UnityEngine
                 dirty = false;
                 var list = new List<MonoBehaviour>();
                 foreach (GameObject go in All(true))
-                    foreach (Component c in go.components)
-                        if (c is MonoBehaviour b) list.Add(b);
+                    list.AddRange(go.GetComponents<MonoBehaviour>());
                 behaviours = list;
             }
             return behaviours;
