@@ -83,10 +83,15 @@ public class JobTests : AppTest
         Assert.Contains("Exam: 70-480\nQuestions: 50\nLength: 120 mins\nPass: 70%", shown);
         Assert.Equal(50, Regex.Matches(shown, @"Q\d+\. Question (\d+)\.").Select(m => m.Groups[1].Value).Distinct().Count());
         Assert.True(File.Exists(Path.Combine(data, "Exam-1")));
-        shown = Run("StartControl ShowExamUI", "NewExam startNew", "GameControl examStart", "wait 7199", "show", "wait 1", "show");
+        shown = Run("StartControl ShowExamUI", "NewExam startNew", "GameControl examStart", "toggle Answer0", "wait 7199", "show", "wait 1", "show",
+            "wait 1", "show ReviewItem0");
         Assert.DoesNotContain("Time is up", shown.Split("banner")[0]);
         Assert.Contains("ReviewTitle: Review\n", shown.Split("banner")[1]);
         Assert.Contains("TimeUpText: Time is up", shown.Split("banner")[1]);
+        Assert.EndsWith("UserAnswer: A\nReviewMark: [ ]\n", shown);
+        Assert.DoesNotContain("Time is up", Then("Msg_TimeUp Close", "wait 1", "show"));
+        shown = Then("GameControl GoToStart", "StartControl ShowExamUI", "Exam-2 startE", "wait 1", "show ReviewItem0");
+        Assert.EndsWith("UserAnswer: A\nReviewMark: [ ]\n", shown);
     }
 
     [Fact]
@@ -165,6 +170,7 @@ public class JobTests : AppTest
             "Practice-1 startE", "toggle Answer3", "GameControl GoToStart", "show");
         Assert.Contains("Unanswered: 138", shown.Split("banner")[0]);
         Assert.Contains("Unanswered: 137", shown.Split("banner")[1]);
+        Assert.Contains("Unanswered: 137", Run("StartControl ShowPracticeUI", "Practice-1 startE", "GameControl Review", "GameControl GoToStart", "show"));
         Assert.DoesNotContain("Interstitial", log.ToString());
         Run(new[] { "StartControl ShowPracticeUI", "Practice-1 startE" }.Concat(Enumerable.Repeat("GameControl forward", 10)).Append("GameControl GoToStart").ToArray());
         Assert.Single(Regex.Matches(log.ToString(), "Interstitial ad shown"));

@@ -61,6 +61,7 @@ public class GameControl : MonoBehaviour
     public bool IsSettingOpen1;
     public bool IsBackFromReview;
     public bool HasClickOption;
+    private bool IsOptionChecked;
     public RectTransform ParentPanel;
     public RectTransform ParentPanelReview;
 
@@ -240,7 +241,7 @@ public class GameControl : MonoBehaviour
                 {
                     setTimerText(leftTime);
                 }
-                else if (leftTime <= 0)
+                else if (leftTime <= 0 && canvasQuestion.activeSelf && IsOptionChecked)
                 {
                     setTimerText(leftTime);
                     Review();
@@ -880,6 +881,7 @@ public class GameControl : MonoBehaviour
 
     IEnumerator checkOption()
     {
+        IsOptionChecked = false;
         yield return new WaitForSeconds(0.001f);
         if (IsDragQuestion == true)
         {
@@ -930,6 +932,7 @@ public class GameControl : MonoBehaviour
         {
             GameObject.Find("Mark").GetComponent<Toggle>().isOn = false;
         }
+        IsOptionChecked = true;
     }
 
     public void checkUserAnswer()
@@ -976,7 +979,7 @@ public class GameControl : MonoBehaviour
     {
         Debug.Log("User Answer Before:" + UserAnswer);
         Debug.Log("Start Save User Answer");
-        if (IsEvaluated == false)
+        if (IsEvaluated == false && canvasQuestion.activeSelf)
         {
             if (IsDragQuestion == true)
             {
