@@ -418,10 +418,10 @@ public class GameControl : MonoBehaviour
 
             for (int i = 0; i < stringArray.Length; i++)
             {
-                int t = (int)(stringArray[i]);
+                int t = stringArray[i];
                 if (CurrentAnswer.Contains(stringArray[i].ToString()))
                 {
-                    GameObject.Find("Answer" + ((int)(t - 65)).ToString()).GetComponentInChildren<Text>().color = Color.black;
+                    GameObject.Find("Answer" + (t - 65).ToString()).GetComponentInChildren<Text>().color = Color.black;
                 }
             }
         }
@@ -459,16 +459,16 @@ public class GameControl : MonoBehaviour
             Debug.Log("UserAnswer" + UserAnswer);
             if (checkIfAnswerCorrect(UserAnswer, CurrentAnswer))
             {
-                answerResult = Instantiate(prefabImageCheck) as GameObject;               
+                answerResult = Instantiate(prefabImageCheck);               
             }
             else
             {
-                answerResult = Instantiate(prefabImageX) as GameObject;
+                answerResult = Instantiate(prefabImageX);
             }
             answerResult.transform.SetParent(ParentPanel, false);
             
 
-            GameObject prefabItemii = Instantiate(prefabTextAnswer) as GameObject;
+            GameObject prefabItemii = Instantiate(prefabTextAnswer);
             prefabItemii.transform.SetParent(ParentPanel, false);
             prefabItemii.GetComponent<Text>().text = "Answer :";
             prefabItemii.GetComponent<Text>().fontSize = Settings.control.fontSize;
@@ -479,15 +479,15 @@ public class GameControl : MonoBehaviour
             GameObject answerResult=null;
             if (checkIfAnswerCorrect(UserAnswer, CurrentAnswer))
             {
-                answerResult = Instantiate(prefabImageCheck) as GameObject;               
+                answerResult = Instantiate(prefabImageCheck);               
             }
             else
             {
-               answerResult = Instantiate(prefabImageX) as GameObject;
+               answerResult = Instantiate(prefabImageX);
             }
             answerResult.transform.SetParent(ParentPanel, false);
 
-            GameObject prefabItemii = Instantiate(prefabTextAnswer) as GameObject;
+            GameObject prefabItemii = Instantiate(prefabTextAnswer);
             prefabItemii.transform.SetParent(ParentPanel, false);
             prefabItemii.GetComponent<Text>().text = "Answer :" + CurrentAnswer;
             prefabItemii.GetComponent<Text>().fontSize = Settings.control.fontSize;
@@ -500,11 +500,11 @@ public class GameControl : MonoBehaviour
 
         for (int i = 0; i < itemList.Count; i++)
         {
-            if (itemList[i].Contains("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()))
+            if (itemList[i].Contains("{Q" + selectQuestions[currentQuestion - 1].ToString()))
             {
-                GameObject prefabItem = Instantiate(prefabImageAnswer) as GameObject;
+                GameObject prefabItem = Instantiate(prefabImageAnswer);
                 prefabItem.transform.SetParent(ParentPanel, false);
-                prefabItem.GetComponent<Image>().sprite = Resources.Load<Sprite>(itemList[i].Substring(1, (int)(((int)(selectQuestions[currentQuestion - 1])).ToString().Length) + 4));
+                prefabItem.GetComponent<Image>().sprite = Resources.Load<Sprite>(itemList[i].Substring(1, selectQuestions[currentQuestion - 1].ToString().Length + 4));
                 prefabItem.GetComponent<Image>().SetNativeSize();
 
                 float resolution = prefabItem.GetComponent<RectTransform>().rect.height / prefabItem.GetComponent<RectTransform>().rect.width;
@@ -520,7 +520,7 @@ public class GameControl : MonoBehaviour
             }
             else
             {
-                GameObject prefabItem = Instantiate(prefabTextAnswer) as GameObject;
+                GameObject prefabItem = Instantiate(prefabTextAnswer);
                 prefabItem.transform.SetParent(ParentPanel, false);
                 prefabItem.GetComponent<Text>().text = itemList[i].TrimStart().TrimEnd();
                 prefabItem.GetComponent<Text>().fontSize = Settings.control.fontSize;
@@ -534,10 +534,10 @@ public class GameControl : MonoBehaviour
 
             for (int i = 0; i < stringArray.Length; i++)
             {
-                int t = (int)(stringArray[i]);
+                int t = stringArray[i];
                 if (CurrentAnswer.Contains(stringArray[i].ToString()))
                 {
-                    GameObject.Find("Answer" + ((int)(t - 65)).ToString()).GetComponentInChildren<Text>().color = new Color(0f, 0.48f, 1f);
+                    GameObject.Find("Answer" + (t - 65).ToString()).GetComponentInChildren<Text>().color = new Color(0f, 0.48f, 1f);
                 }
             }
         }
@@ -548,17 +548,17 @@ public class GameControl : MonoBehaviour
 
     public bool checkImageExist(string checkString, List<string> saveList)
     {
-        if (checkString.Contains("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()))
+        if (checkString.Contains("{Q" + selectQuestions[currentQuestion - 1].ToString()))
         {
-            string first = checkString.Substring(0, checkString.IndexOf("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()));
-            string rest = checkString.Substring(checkString.IndexOf("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()) + (int)(((int)(selectQuestions[currentQuestion - 1])).ToString().Length) + 5);
+            string first = checkString.Substring(0, checkString.IndexOf("{Q" + selectQuestions[currentQuestion - 1].ToString()));
+            string rest = checkString.Substring(checkString.IndexOf("{Q" + selectQuestions[currentQuestion - 1].ToString()) + selectQuestions[currentQuestion - 1].ToString().Length + 5);
 
             if (first.TrimEnd().TrimStart().Length > 0)
             {
                 saveList.Add(first);
             }
 
-            saveList.Add(checkString.Substring(checkString.IndexOf("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()), (int)(((int)(selectQuestions[currentQuestion - 1])).ToString().Length) + 5));
+            saveList.Add(checkString.Substring(checkString.IndexOf("{Q" + selectQuestions[currentQuestion - 1].ToString()), selectQuestions[currentQuestion - 1].ToString().Length + 5));
             return checkImageExist(rest, saveList);
         }
         else
@@ -574,17 +574,17 @@ public class GameControl : MonoBehaviour
 
     public bool checkAnswerImageExist(string checkString, List<string> saveList)
     {
-        if (checkString.Contains("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()))
+        if (checkString.Contains("{Q" + selectQuestions[currentQuestion - 1].ToString()))
         {
-            string first = checkString.Substring(0, checkString.IndexOf("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()));
-            string rest = checkString.Substring(checkString.IndexOf("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()) + (int)(((int)(selectQuestions[currentQuestion - 1])).ToString().Length) + 6);
+            string first = checkString.Substring(0, checkString.IndexOf("{Q" + selectQuestions[currentQuestion - 1].ToString()));
+            string rest = checkString.Substring(checkString.IndexOf("{Q" + selectQuestions[currentQuestion - 1].ToString()) + selectQuestions[currentQuestion - 1].ToString().Length + 6);
 
             if (first.TrimEnd().TrimStart().Length > 0)
             {
                 saveList.Add(first);
             }
 
-            saveList.Add(checkString.Substring(checkString.IndexOf("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()), (int)(((int)(selectQuestions[currentQuestion - 1])).ToString().Length) + 6));
+            saveList.Add(checkString.Substring(checkString.IndexOf("{Q" + selectQuestions[currentQuestion - 1].ToString()), selectQuestions[currentQuestion - 1].ToString().Length + 6));
             return checkAnswerImageExist(rest, saveList);
         }
         else
@@ -607,7 +607,7 @@ public class GameControl : MonoBehaviour
         IsDragQuestion = false;
         for (int i = 0; i < ExamDatabyLine.Length; i++)
         {
-            if (ExamDatabyLine[i].Contains("Question No : " + ((int)(selectQuestions[currentQuestion - 1])).ToString()))
+            if (ExamDatabyLine[i].Contains("Question No : " + selectQuestions[currentQuestion - 1].ToString()))
             {
                 for (; ExamDatabyLine[i + 1].Contains("A. ") == false; i++)
                 {
@@ -690,12 +690,12 @@ public class GameControl : MonoBehaviour
         { }
         for (int i = 0; i < itemList.Count; i++)
         {
-            if (itemList[i].Contains("{Q" + ((int)(selectQuestions[currentQuestion - 1])).ToString()))
+            if (itemList[i].Contains("{Q" + selectQuestions[currentQuestion - 1].ToString()))
             {
-                GameObject prefabItem = Instantiate(prefabImageQuestion) as GameObject;
+                GameObject prefabItem = Instantiate(prefabImageQuestion);
                 
                 prefabItem.transform.SetParent(ParentPanel, false);
-                prefabItem.GetComponent<Image>().sprite = Resources.Load<Sprite>(itemList[i].Substring(1, (int)(((int)(selectQuestions[currentQuestion - 1])).ToString().Length) + 3));
+                prefabItem.GetComponent<Image>().sprite = Resources.Load<Sprite>(itemList[i].Substring(1, selectQuestions[currentQuestion - 1].ToString().Length + 3));
                 prefabItem.GetComponent<Image>().SetNativeSize();
 
                 float resolution = prefabItem.GetComponent<RectTransform>().rect.height / prefabItem.GetComponent<RectTransform>().rect.width;
@@ -710,7 +710,7 @@ public class GameControl : MonoBehaviour
             }
             else
             {
-                GameObject prefabItem = Instantiate(prefabTextQuestion) as GameObject;
+                GameObject prefabItem = Instantiate(prefabTextQuestion);
                 prefabItem.transform.SetParent(ParentPanel, false);
                 prefabItem.GetComponent<Text>().text = itemList[i].TrimStart().TrimEnd();
                 prefabItem.GetComponent<Text>().fontSize = Settings.control.fontSize;
@@ -724,11 +724,11 @@ public class GameControl : MonoBehaviour
             IsDragQuestion = true;
             HasClickOption = false;
 
-            GameObject DragQuestion = Instantiate(Resources.Load("Prefabs/Q" + selectQuestions[currentQuestion - 1] + "_DragQuestion") as GameObject) as GameObject;
+            GameObject DragQuestion = Instantiate(Resources.Load("Prefabs/Q" + selectQuestions[currentQuestion - 1] + "_DragQuestion") as GameObject);
             DragQuestion.transform.SetParent(ParentPanel, false);
             DragQuestion.name = "DragQuestion";
 
-            GameObject DragAnswers = Instantiate(Resources.Load("Prefabs/Q" + selectQuestions[currentQuestion - 1] + "_DragAnswers") as GameObject) as GameObject;
+            GameObject DragAnswers = Instantiate(Resources.Load("Prefabs/Q" + selectQuestions[currentQuestion - 1] + "_DragAnswers") as GameObject);
             DragAnswers.transform.SetParent(ParentPanel, false);
             DragAnswers.name = "DragAnswers";
         }
@@ -742,11 +742,11 @@ public class GameControl : MonoBehaviour
                 GameObject prefabItem = null;
                 if (CurrentAnswer.Length > 1)
                 {
-                    prefabItem = Instantiate(prefabToggle) as GameObject;
+                    prefabItem = Instantiate(prefabToggle);
                 }
                 else
                 {
-                    prefabItem = Instantiate(prefabRadio) as GameObject;
+                    prefabItem = Instantiate(prefabRadio);
                     prefabItem.GetComponent<Toggle>().group = togGroup;
                 }
 
@@ -943,8 +943,8 @@ public class GameControl : MonoBehaviour
         {
             if ((GameObject.Find("Answer" + i) != null) && (GameObject.Find("Answer" + i).GetComponent<Toggle>().isOn == true))
             {
-                int t = (int)(i + 65);
-                UserAnswer += ((char)(t)).ToString();
+                int t = i + 65;
+                UserAnswer += ((char)t).ToString();
             }
         }
 
@@ -1090,14 +1090,14 @@ public class GameControl : MonoBehaviour
             Text[] texts = ReviewItemObjects[i].GetComponentsInChildren<Text>();
             if (checkIfAnswerCorrect(UserAnswers[i], selectAnswers[i]))
             {
-                texts[2].GetComponent<Text>().text = "Correct";
-                texts[2].GetComponent<Text>().color = new Color(0.41f, 0.6f, 0.12f);
+                texts[2].text = "Correct";
+                texts[2].color = new Color(0.41f, 0.6f, 0.12f);
                 count += 1;
             }
             else
             {
-                texts[2].GetComponent<Text>().text = selectAnswers[i];
-                texts[2].GetComponent<Text>().color = new Color(0.97f, 0.38f, 0.32f);
+                texts[2].text = selectAnswers[i];
+                texts[2].color = new Color(0.97f, 0.38f, 0.32f);
             }
 
         }
@@ -1140,7 +1140,7 @@ public class GameControl : MonoBehaviour
         ReviewItemObjects = new GameObject[QuestionsCount];
         for (int i = 0; i < QuestionsCount; i++)
         {
-            GameObject prefabItem = Instantiate(prefabReviewItem) as GameObject;
+            GameObject prefabItem = Instantiate(prefabReviewItem);
             prefabItem.transform.SetParent(ParentPanelReview, false);
             prefabItem.name = "ReviewItem" + i;
             prefabItem.GetComponentInChildren<Text>().text = (i + 1) + ".";
@@ -1152,11 +1152,11 @@ public class GameControl : MonoBehaviour
 
             if (markQuestions[i] == true)
             {
-                tog.GetComponent<Toggle>().isOn = true;
+                tog.isOn = true;
             }
             else
             {
-                tog.GetComponent<Toggle>().isOn = false;
+                tog.isOn = false;
             }
 
             texts[1].text = UserAnswers[i];

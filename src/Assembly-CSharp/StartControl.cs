@@ -50,7 +50,7 @@ public class StartControl : MonoBehaviour {
 			IsEvaluated=false;
 			leftTime=0;
 			if(file.Contains("Practice")){
-				GameObject newHistory = Instantiate(prefabHistory) as GameObject;
+				GameObject newHistory = Instantiate(prefabHistory);
 				newHistory.transform.SetParent (HistoryPanelPractice, false);
 				newHistory.name=file.Substring(file.IndexOf("Practice"));
 				newHistory.GetComponent<Image>().sprite=PracticeBackground;
@@ -90,7 +90,7 @@ public class StartControl : MonoBehaviour {
 
 
 			}else if(file.Contains("Exam")){
-				GameObject newHistory = Instantiate(prefabHistory) as GameObject;
+				GameObject newHistory = Instantiate(prefabHistory);
 				newHistory.transform.SetParent (HistoryPanelExam, false);
 				newHistory.name=file.Substring(file.IndexOf("Exam"));
 				newHistory.GetComponent<Image>().sprite=ExamBackground;

@@ -26,11 +26,11 @@ public class TapDetect : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
 
     public void OnPointerDown (PointerEventData eventData)
     {
-        fp=(Vector3)eventData.position;
+        fp=eventData.position;
     }
     public void OnPointerUp (PointerEventData eventData)
     {
-        lp=(Vector3)eventData.position;
+        lp=eventData.position;
         
         if(Mathf.Abs(lp.x-fp.x)>dragDistance||Mathf.Abs(lp.y-fp.y)>dragDistance){//It's a drag
             //check if the drag is vertical or horizontal
