@@ -394,22 +394,22 @@ public class GameControl : MonoBehaviour
 
     public void hideAnswer()
     {
-        GameObject[] objectLibraries = GameObject.FindGameObjectsWithTag("answer");
-        foreach (GameObject objectLibrary in objectLibraries)
+        GameObject[] answerObjects = GameObject.FindGameObjectsWithTag("answer");
+        foreach (GameObject answerObject in answerObjects)
         {
-            Destroy(objectLibrary);
+            Destroy(answerObject);
         }
 
-        GameObject[] objectLibraries1 = GameObject.FindGameObjectsWithTag("AnswerImage");
-        foreach (GameObject objectLibrary1 in objectLibraries1)
+        GameObject[] answerImageObjects = GameObject.FindGameObjectsWithTag("AnswerImage");
+        foreach (GameObject answerImageObject in answerImageObjects)
         {
-            Destroy(objectLibrary1);
+            Destroy(answerImageObject);
         }
 
-        GameObject[] objectLibraries2 = GameObject.FindGameObjectsWithTag("answerResult");
-        foreach (GameObject objectLibrary2 in objectLibraries2)
+        GameObject[] answerResultObjects = GameObject.FindGameObjectsWithTag("answerResult");
+        foreach (GameObject answerResultObject in answerResultObjects)
         {
-            Destroy(objectLibrary2);
+            Destroy(answerResultObject);
         }
 
         if (IsDragQuestion == false)
@@ -433,22 +433,22 @@ public class GameControl : MonoBehaviour
     public void showAnswer()
     {
        
-        GameObject[] objectLibraries = GameObject.FindGameObjectsWithTag("answer");
-        foreach (GameObject objectLibrary in objectLibraries)
+        GameObject[] answerObjects = GameObject.FindGameObjectsWithTag("answer");
+        foreach (GameObject answerObject in answerObjects)
         {
-            Destroy(objectLibrary);
+            Destroy(answerObject);
         }
 
-        GameObject[] objectLibraries1 = GameObject.FindGameObjectsWithTag("AnswerImage");
-        foreach (GameObject objectLibrary1 in objectLibraries1)
+        GameObject[] answerImageObjects = GameObject.FindGameObjectsWithTag("AnswerImage");
+        foreach (GameObject answerImageObject in answerImageObjects)
         {
-            Destroy(objectLibrary1);
+            Destroy(answerImageObject);
         }
 
-        GameObject[] objectLibraries2 = GameObject.FindGameObjectsWithTag("answerResult");
-        foreach (GameObject objectLibrary2 in objectLibraries2)
+        GameObject[] answerResultObjects = GameObject.FindGameObjectsWithTag("answerResult");
+        foreach (GameObject answerResultObject in answerResultObjects)
         {
-            Destroy(objectLibrary2);
+            Destroy(answerResultObject);
         }
 
         if (IsDragQuestion == true)
@@ -468,10 +468,10 @@ public class GameControl : MonoBehaviour
             answerResult.transform.SetParent(ParentPanel, false);
             
 
-            GameObject prefabItemii = Instantiate(prefabTextAnswer);
-            prefabItemii.transform.SetParent(ParentPanel, false);
-            prefabItemii.GetComponent<Text>().text = "Answer :";
-            prefabItemii.GetComponent<Text>().fontSize = Settings.control.fontSize;
+            GameObject answerItem = Instantiate(prefabTextAnswer);
+            answerItem.transform.SetParent(ParentPanel, false);
+            answerItem.GetComponent<Text>().text = "Answer :";
+            answerItem.GetComponent<Text>().fontSize = Settings.control.fontSize;
         }
         else
         {
@@ -487,10 +487,10 @@ public class GameControl : MonoBehaviour
             }
             answerResult.transform.SetParent(ParentPanel, false);
 
-            GameObject prefabItemii = Instantiate(prefabTextAnswer);
-            prefabItemii.transform.SetParent(ParentPanel, false);
-            prefabItemii.GetComponent<Text>().text = "Answer :" + CurrentAnswer;
-            prefabItemii.GetComponent<Text>().fontSize = Settings.control.fontSize;
+            GameObject answerItem = Instantiate(prefabTextAnswer);
+            answerItem.transform.SetParent(ParentPanel, false);
+            answerItem.GetComponent<Text>().text = "Answer :" + CurrentAnswer;
+            answerItem.GetComponent<Text>().fontSize = Settings.control.fontSize;
         }
 
         List<string> itemList = new List<string>();
@@ -636,53 +636,53 @@ public class GameControl : MonoBehaviour
         CurrentAnswerListbyLine = CurrentAnswerList.Trim().Split(new char[] { '\n' });
 
 
-        GameObject[] objectLibraries = GameObject.FindGameObjectsWithTag("toggle");
-        foreach (GameObject objectLibrary in objectLibraries)
+        GameObject[] toggleObjects = GameObject.FindGameObjectsWithTag("toggle");
+        foreach (GameObject toggleObject in toggleObjects)
         {
-            Destroy(objectLibrary);
+            Destroy(toggleObject);
         }
 
-        GameObject[] objectLibraries1 = GameObject.FindGameObjectsWithTag("answer");
-        foreach (GameObject objectLibrary1 in objectLibraries1)
+        GameObject[] answerObjects = GameObject.FindGameObjectsWithTag("answer");
+        foreach (GameObject answerObject in answerObjects)
         {
-            Destroy(objectLibrary1);
+            Destroy(answerObject);
         }
 
-        GameObject[] objectLibraries3 = GameObject.FindGameObjectsWithTag("answerResult");
-        foreach (GameObject objectLibrary3 in objectLibraries3)
+        GameObject[] answerResultObjects = GameObject.FindGameObjectsWithTag("answerResult");
+        foreach (GameObject answerResultObject in answerResultObjects)
         {
-            Destroy(objectLibrary3);
+            Destroy(answerResultObject);
         }
 
-        GameObject[] objectLibraries2 = GameObject.FindGameObjectsWithTag("text");
-        foreach (GameObject objectLibrary2 in objectLibraries2)
+        GameObject[] textObjects = GameObject.FindGameObjectsWithTag("text");
+        foreach (GameObject textObject in textObjects)
         {
-            Destroy(objectLibrary2);
+            Destroy(textObject);
         }
 
 
-        GameObject[] objectLibraries4 = GameObject.FindGameObjectsWithTag("QuestionImage");
-        foreach (GameObject objectLibrary4 in objectLibraries4)
+        GameObject[] questionImageObjects = GameObject.FindGameObjectsWithTag("QuestionImage");
+        foreach (GameObject questionImageObject in questionImageObjects)
         {
-            Destroy(objectLibrary4);
+            Destroy(questionImageObject);
         }
 
-        GameObject[] objectLibraries5 = GameObject.FindGameObjectsWithTag("AnswerImage");
-        foreach (GameObject objectLibrary5 in objectLibraries5)
+        GameObject[] answerImageObjects = GameObject.FindGameObjectsWithTag("AnswerImage");
+        foreach (GameObject answerImageObject in answerImageObjects)
         {
-            Destroy(objectLibrary5);
+            Destroy(answerImageObject);
         }
 
-        GameObject[] objectLibraries6 = GameObject.FindGameObjectsWithTag("DragQuestion");
-        foreach (GameObject objectLibrary6 in objectLibraries6)
+        GameObject[] dragQuestionObjects = GameObject.FindGameObjectsWithTag("DragQuestion");
+        foreach (GameObject dragQuestionObject in dragQuestionObjects)
         {
-            Destroy(objectLibrary6);
+            Destroy(dragQuestionObject);
         }
 
-        GameObject[] objectLibraries7 = GameObject.FindGameObjectsWithTag("DragAnswers");
-        foreach (GameObject objectLibrary7 in objectLibraries7)
+        GameObject[] dragAnswersObjects = GameObject.FindGameObjectsWithTag("DragAnswers");
+        foreach (GameObject dragAnswersObject in dragAnswersObjects)
         {
-            Destroy(objectLibrary7);
+            Destroy(dragAnswersObject);
         }
 
         List<string> itemList = new List<string>();
@@ -756,17 +756,17 @@ public class GameControl : MonoBehaviour
                 prefabItem.GetComponentInChildren<Text>().fontSize = Settings.control.fontSize;
             }
 
-            GameObject[] OptionBackgroundies = GameObject.FindGameObjectsWithTag("OptionBackground");
-            foreach (GameObject OptionBackground in OptionBackgroundies)
+            GameObject[] OptionBackgrounds = GameObject.FindGameObjectsWithTag("OptionBackground");
+            foreach (GameObject OptionBackground in OptionBackgrounds)
             {
                 OptionBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(Settings.control.fontSize * 1.3f, Settings.control.fontSize * 1.3f);
                 OptionBackground.GetComponent<RectTransform>().anchoredPosition = new Vector2(OptionBackground.GetComponent<RectTransform>().anchoredPosition.x, Settings.control.fontSize * -0.5f);
             }
 
-            GameObject[] Checkies = GameObject.FindGameObjectsWithTag("Checkmark");
-            foreach (GameObject Check in Checkies)
+            GameObject[] Checkmarks = GameObject.FindGameObjectsWithTag("Checkmark");
+            foreach (GameObject Checkmark in Checkmarks)
             {
-                Check.GetComponent<RectTransform>().sizeDelta = new Vector2(Settings.control.fontSize * 1.3f, Settings.control.fontSize * 1.3f);
+                Checkmark.GetComponent<RectTransform>().sizeDelta = new Vector2(Settings.control.fontSize * 1.3f, Settings.control.fontSize * 1.3f);
             }
         }
         
@@ -835,34 +835,34 @@ public class GameControl : MonoBehaviour
         if (GameObject.Find("FontSizeSlider") != null) {
             Settings.control.fontSize = (int)Math.Round(GameObject.Find("FontSizeSlider").GetComponent<Slider>().value);
 
-            GameObject[] objectLibraries2 = GameObject.FindGameObjectsWithTag("text");
-            foreach (GameObject objectLibrary2 in objectLibraries2)
+            GameObject[] textObjects = GameObject.FindGameObjectsWithTag("text");
+            foreach (GameObject textObject in textObjects)
             {
-                objectLibrary2.GetComponent<Text>().fontSize = Settings.control.fontSize;
+                textObject.GetComponent<Text>().fontSize = Settings.control.fontSize;
             }
 
-            GameObject[] objectLibraries3 = GameObject.FindGameObjectsWithTag("answer");
-            foreach (GameObject objectLibrary3 in objectLibraries3)
+            GameObject[] answerObjects = GameObject.FindGameObjectsWithTag("answer");
+            foreach (GameObject answerObject in answerObjects)
             {
-                objectLibrary3.GetComponent<Text>().fontSize = Settings.control.fontSize;
+                answerObject.GetComponent<Text>().fontSize = Settings.control.fontSize;
             }
 
-            GameObject[] objectLibraries4 = GameObject.FindGameObjectsWithTag("toggle");
-            foreach (GameObject objectLibrary4 in objectLibraries4)
+            GameObject[] toggleObjects = GameObject.FindGameObjectsWithTag("toggle");
+            foreach (GameObject toggleObject in toggleObjects)
             {
-                objectLibrary4.GetComponentInChildren<Text>().fontSize = Settings.control.fontSize;
+                toggleObject.GetComponentInChildren<Text>().fontSize = Settings.control.fontSize;
             }
 
-            GameObject[] OptionBackgroundies = GameObject.FindGameObjectsWithTag("OptionBackground");
-            foreach (GameObject OptionBackground in OptionBackgroundies)
+            GameObject[] OptionBackgrounds = GameObject.FindGameObjectsWithTag("OptionBackground");
+            foreach (GameObject OptionBackground in OptionBackgrounds)
             {
                 OptionBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(Settings.control.fontSize * 1.3f, Settings.control.fontSize * 1.3f);
                 OptionBackground.GetComponent<RectTransform>().anchoredPosition = new Vector2(OptionBackground.GetComponent<RectTransform>().anchoredPosition.x, Settings.control.fontSize*-0.5f);
             }
 
-            GameObject[] Checkies = GameObject.FindGameObjectsWithTag("Checkmark");
-            foreach (GameObject Check in Checkies) {
-                Check.GetComponent<RectTransform>().sizeDelta = new Vector2(Settings.control.fontSize * 1.3f, Settings.control.fontSize * 1.3f);
+            GameObject[] Checkmarks = GameObject.FindGameObjectsWithTag("Checkmark");
+            foreach (GameObject Checkmark in Checkmarks) {
+                Checkmark.GetComponent<RectTransform>().sizeDelta = new Vector2(Settings.control.fontSize * 1.3f, Settings.control.fontSize * 1.3f);
             }
         }
         
@@ -1054,15 +1054,14 @@ public class GameControl : MonoBehaviour
 
                 for (int j = 0; j < correctAnswerMatch[i].Length; j++)
                 {
-                    string test = correctAnswerMatch[i];
-                    if (!userAnswer.Substring(charToSplit, correctAnswerMatch[i].Length).Contains(test[j].ToString()))
+                    if (!userAnswer.Substring(charToSplit, correctAnswerMatch[i].Length).Contains(correctAnswerMatch[i][j].ToString()))
                     {
-                        Debug.Log(userAnswer.Substring(charToSplit, correctAnswerMatch[i].Length) + " not contain " + test[j].ToString());
+                        Debug.Log(userAnswer.Substring(charToSplit, correctAnswerMatch[i].Length) + " not contain " + correctAnswerMatch[i][j].ToString());
                         return false;
                     }
                     else
                     {
-                        Debug.Log(userAnswer.Substring(charToSplit, correctAnswerMatch[i].Length) + " contain " + test[j].ToString());
+                        Debug.Log(userAnswer.Substring(charToSplit, correctAnswerMatch[i].Length) + " contain " + correctAnswerMatch[i][j].ToString());
                     }
                 }
                 charToSplit += correctAnswerMatch[i].Length;
@@ -1102,9 +1101,7 @@ public class GameControl : MonoBehaviour
 
         }
 
-        double score = 0;
-        double scoreTemp = ((float)count / (float)QuestionsCount) * 100;
-        score = Math.Round(scoreTemp, 2, MidpointRounding.AwayFromZero);
+        double score = Math.Round(((float)count / (float)QuestionsCount) * 100, 2, MidpointRounding.AwayFromZero);
         Score.text = score + "%";
         ScoreMsg.text = score + "%";
         PassingScore.text = Math.Round(((float)Settings.control.PassScores / (float)Settings.control.TotalScores) * 100, 2, MidpointRounding.AwayFromZero) + "%";

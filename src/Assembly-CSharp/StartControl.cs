@@ -74,9 +74,7 @@ public class StartControl : MonoBehaviour {
 					}
 				}
 				if(IsEvaluated){
-					double score=0;
-					double tmp=(float)correctCount/(float)UserAnswers.Length*100f;
-					score=System.Math.Round(tmp, 2, System.MidpointRounding.AwayFromZero);
+					double score=System.Math.Round((float)correctCount/(float)UserAnswers.Length*100f, 2, System.MidpointRounding.AwayFromZero);
 					string PassFailFlag=string.Empty;
 					if(score>(float)Settings.control.PassScores/(float)Settings.control.TotalScores*100f){
 						PassFailFlag="Pass";
@@ -116,9 +114,7 @@ public class StartControl : MonoBehaviour {
 					}
 				}
 				if(IsEvaluated){
-					double score=0;
-					double tmp=(float)correctCount/(float)UserAnswers.Length*100f;
-					score=System.Math.Round(tmp, 2, System.MidpointRounding.AwayFromZero);
+					double score=System.Math.Round((float)correctCount/(float)UserAnswers.Length*100f, 2, System.MidpointRounding.AwayFromZero);
 					string PassFailFlag=string.Empty;
 					if(score>(float)Settings.control.PassScores/(float)Settings.control.TotalScores*100f){
 						PassFailFlag="Pass";
@@ -163,9 +159,8 @@ public class StartControl : MonoBehaviour {
 			for(int i=0; i<answers.Length; i++) {
 				for(int j=0; j<answers[i].Length; j++)
 				{
-					string sChar=answers[i];
 					//see if userAnswer contains contains ',' then add it
-					if(!userAnswer.Substring(pos,answers[i].Length).Contains(sChar[j].ToString()))
+					if(!userAnswer.Substring(pos,answers[i].Length).Contains(answers[i][j].ToString()))
 					{
 						return false;
 					}

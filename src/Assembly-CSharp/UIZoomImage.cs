@@ -20,9 +20,7 @@ public class UIZoomImage : MonoBehaviour
 	/// </summary>
 	void LateUpdate ()
 	{
-		float temp = 0;//how much offset to scale
-		
-		Quaternion MyQuaternion = transform.rotation;//saves the rotation
+		float pinchAmount = 0;//how much offset to scale
 		
 		//call function to see if you are touching
 		DetectTouchMovement.Calculate ();
@@ -31,18 +29,18 @@ public class UIZoomImage : MonoBehaviour
 		
 		// distance of 2 fingers (pinching)
 		if (Mathf.Abs (DetectTouchMovement.pinchDistanceDelta) > 0f) {
-			temp = DetectTouchMovement.pinchDistanceDelta;
+			pinchAmount = DetectTouchMovement.pinchDistanceDelta;
 		}
 		
 		//Change locally localScale sinc UI sprite
 		//normal Scale is 1
 		if ((GameObject.Find("EnlargeImage").GetComponent<RectTransform>().localScale.x < 3 && GameObject.Find("EnlargeImage").GetComponent<RectTransform>().localScale.x > 0.5f) || ( 
-			GameObject.Find("EnlargeImage").GetComponent<RectTransform>().localScale.x > 3 && temp < 0 || GameObject.Find("EnlargeImage").GetComponent<RectTransform>().localScale.x < 0.5f && temp > 0
+			GameObject.Find("EnlargeImage").GetComponent<RectTransform>().localScale.x > 3 && pinchAmount < 0 || GameObject.Find("EnlargeImage").GetComponent<RectTransform>().localScale.x < 0.5f && pinchAmount > 0
 			
 			))
         {
             RectTransform tempRect = GameObject.Find("EnlargeImage").GetComponent<RectTransform>();
-            tempRect.localScale += new Vector3(0.005f, 0.005f, 0) * temp;
+            tempRect.localScale += new Vector3(0.005f, 0.005f, 0) * pinchAmount;
         }
 		
 	}
